@@ -150,7 +150,7 @@ public class Host
     static string Shown(GameObject o)
     {
         string shown = ShownText(o) ?? o.GetComponent<TMP_InputField>()?.text ?? o.GetComponent<Slider>()?.value.ToString(CultureInfo.InvariantCulture) ?? "";
-        return o.activeInHierarchy ? shown : (shown + " (hidden)").Trim();
+        return (shown + (o.activeInHierarchy ? shown == "" ? "(shown)" : "" : " (hidden)")).Trim();
     }
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);

@@ -131,7 +131,6 @@ namespace UnityEngine
         public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Transform parent { get; private set; }
-        public int childCount => children.Count;
 
         public Vector3 position
         {
@@ -154,8 +153,6 @@ namespace UnityEngine
             else Engine.AddRoot(gameObject);
             if (worldPositionStays) position = world;
         }
-
-        public Transform GetChild(int index) => children[index];
 
         public Transform Find(string childName)
         {

@@ -162,7 +162,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
 
         /// <summary>Unity uploads the pixels to the GPU here; there is none.</summary>
         public void Apply() { }
