@@ -60,13 +60,13 @@ public class Host
                 default: Console.WriteLine($"Unknown command '{words[0]}'"); break;
             }
         }
-        catch (Exception e) when (e is HostError || e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
             Console.WriteLine($"Cannot do '{line}': {e.Message}");
         }
     }
 
-    public static void Frames(int count)
+    static void Frames(int count)
     {
         for (int i = 0; i < count && !Application.isQuitting; i++)
         {

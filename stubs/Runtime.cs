@@ -105,6 +105,7 @@ namespace UnityEngine
 
         public static void Quit() => isQuitting = true;
 
+        /// <summary>Not Unity's: lets a host start a new run after Quit.</summary>
         public static void Restart() => isQuitting = false;
 
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
