@@ -115,7 +115,9 @@ namespace UnityEngine
         /// <summary>Every yield waits one frame.</summary>
         static void Step(Coroutine coroutine)
         {
-            if (coroutine.stopped || coroutine.owner.gameObject.destroyed) return;
+            // A destroyed owner's coroutines end with it, as in Unity.
+            if (coroutine.owner.gameObject.destroyed) coroutine.stopped = true;
+            if (coroutine.stopped) return;
             try
             {
                 if (!coroutine.routine.MoveNext()) coroutine.stopped = true;
