@@ -190,9 +190,10 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        /// <summary>As in Unity, stops the routine only when it runs on this behaviour.</summary>
         public void StopCoroutine(Coroutine routine)
         {
-            if (routine != null) routine.stopped = true;
+            if (routine != null && routine.owner == this) routine.stopped = true;
         }
 
         public static void print(object message)

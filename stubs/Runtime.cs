@@ -87,7 +87,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin", "saves");
+        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity-standin", "saves");
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isQuitting { get; private set; }
