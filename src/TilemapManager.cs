@@ -726,7 +726,7 @@ public class TilemapManager : MonoBehaviour
         card.nextTurn = true;
         esc.enabled = true;
         card.isBuilt = true;
-        brush.currCoroutine = StartCoroutine(brush.inspectNation());
+        brush.currCoroutine = brush.StartCoroutine(brush.inspectNation());
     }
 
     public void ReNameCity()
@@ -774,20 +774,21 @@ public class TilemapManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Recomputes protection for one fort. Tiles it protected before are cleared first, then every
-    /// tile within 20 cells that is already in tileDataDict and belongs to newKingdomIndex is
-    /// marked protected. Tiles with no entry in the dictionary are never marked.
+    /// Recomputes protection for one fort. Tiles it protected before are cleared first, unless
+    /// another fort protects them too, then every tile within 20 cells that is already in
+    /// tileDataDict and belongs to newKingdomIndex is marked protected. Tiles with no entry in the
+    /// dictionary are never marked.
     /// </summary>
     public void UpdateFortressProtection(Vector3Int fortPosition, int newKingdomIndex)
     {
         int protectionRadius = 20;
 
-        // Remove protection from old tiles
+        // Remove protection from old tiles that no other fort protects
         if (fortToProtectedTiles.TryGetValue(fortPosition, out List<Vector3Int> oldProtectedTiles))
         {
             foreach (var tile in oldProtectedTiles)
             {
-                if (tileDataDict.TryGetValue(tile, out TileData tileData))
+                if (tileDataDict.TryGetValue(tile, out TileData tileData) && !fortToProtectedTiles.Any(other => other.Key != fortPosition && other.Value.Contains(tile)))
                 {
                     tileData.isProtected = false;
                 }
@@ -835,10 +836,14 @@ public class TilemapManager : MonoBehaviour
     /// <summary>
     /// Picks a random kingdom that owns at least one tile, inspects it and centres the camera on
     /// it. Random.Range with ints excludes the upper bound, so the pick is from 1 to Count-1 and
-    /// index 0 is never chosen.
+    /// index 0 is never chosen. While no kingdom owns a tile it does nothing.
     /// </summary>
     public void RandomNationButton()
     {
+        if (!tileDataDict.Values.Any(tile => tile.kingdomIndex > 0))
+        {
+            return;
+        }
         int randSelection = UnityEngine.Random.Range(1, kingdomNames.Count);
         if (GetTileCountForKingdom(randSelection) == 0)
         {
@@ -882,7 +887,7 @@ public class TilemapManager : MonoBehaviour
                 brush.inspectorName.text = kingdomNames[brush.pickedNation];
                 brush.inspectorOrigin.text = "Origin: " + originNames[brush.selectedOrigin];
                 brush.inspectorLeader.text = "Leader: " + leaderNames[brush.pickedLeader];
-                brush.traitText.text = "Traits: " + leaderTraits[brush.pickedNation] + ", " + terrainTraits[brush.pickedNation];
+                brush.traitText.text = "Traits: " + leaderTraits[brush.pickedLeader] + ", " + terrainTraits[brush.pickedLeader];
                 brush.inspectorFaith.text = "Faith: " + faithNames[brush.pickedFaith];
             }
             // Switches to the political view before centring, so the highlighted nation is shown

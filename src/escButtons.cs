@@ -218,6 +218,7 @@ public class escButtons : MonoBehaviour
     {
         loadMenu.SetActive(false);
         saveMenu.SetActive(false);
+        weightMenu.SetActive(false);
         exitMenu.SetActive(true);
     }
 

@@ -29,8 +29,8 @@ public class makerCam : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Equals))
         {
-            // Keys step by 10; the floor check above runs before this next frame.
-            Camera.main.orthographicSize -= 10;
+            // Keys step by 10; a step below 1 snaps to 2, as the floor check above does.
+            Camera.main.orthographicSize = Camera.main.orthographicSize - 10 < 1f ? 2f : Camera.main.orthographicSize - 10;
         }
         if (Input.GetKeyDown(KeyCode.Minus))
         {

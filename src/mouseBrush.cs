@@ -536,7 +536,7 @@ public class mouseBrush : MonoBehaviour
                                     inspectorName.text = tileMan.kingdomNames[pickedNation];
                                     inspectorOrigin.text = "Origin: " + tileMan.originNames[selectedOrigin];
                                     inspectorLeader.text = "Leader: " + tileMan.leaderNames[pickedLeader];
-                                    traitText.text = "Traits: " + tileMan.leaderTraits[pickedNation] + ", " + tileMan.terrainTraits[pickedNation];
+                                    traitText.text = "Traits: " + tileMan.leaderTraits[pickedLeader] + ", " + tileMan.terrainTraits[pickedLeader];
                                     inspectorFaith.text = "Faith: " + tileMan.faithNames[pickedFaith];
 
 
@@ -597,6 +597,7 @@ public class mouseBrush : MonoBehaviour
                                     faithInspector.SetActive(false);
                                     inspectorObject.SetActive(false);
                                     originInspector.SetActive(true);
+                                    selectedOrigin = tileData.originIndex;
                                 Color col;
                                 // A tile-level origin colour overrides the shared origin palette,
                                 // with white meaning none was set.
@@ -738,9 +739,8 @@ public class mouseBrush : MonoBehaviour
         isEditingLeader = !isEditingLeader;
         if (isEditingLeader)
         {
-            // Leader names here are indexed by nation, while the inspector reads them by
-            // leaderIndex.
-            editLeaderInput.text = tileMan.leaderNames[pickedNation];
+            // The leader shown is the one at the tile's leaderIndex, as the inspector reads it.
+            editLeaderInput.text = tileMan.leaderNames[pickedLeader];
             inspectorLeader.gameObject.SetActive(false);
             editLeaderInput.gameObject.SetActive(true);
         }
@@ -748,8 +748,8 @@ public class mouseBrush : MonoBehaviour
         {
             inspectorLeader.gameObject.SetActive(true);
             editLeaderInput.gameObject.SetActive(false);
-            tileMan.leaderNames[pickedNation] = editLeaderInput.text;
-            inspectorLeader.text = "Leader: " + tileMan.leaderNames[pickedNation];
+            tileMan.leaderNames[pickedLeader] = editLeaderInput.text;
+            inspectorLeader.text = "Leader: " + tileMan.leaderNames[pickedLeader];
             editLeaderInput.text = null;
         }
     }

@@ -215,6 +215,13 @@ public class JobTests : GameTest
         Run("set cityNameInput Roma", "call TilemapManager NameCity", "frames 1");
         Assert.Equal("Roma", TileMan.forts.Single().name);
         Assert.True(Card.isBuilt && Card.nextTurn && Get<escButtons>().enabled);
+        // The inspection that naming restarts is the brush's, so the next card stops it.
+        Deck("Large Expand");
+        Run("call drawCard Draw");
+        output.GetStringBuilder().Clear();
+        Run("frames 1");
+        Assert.DoesNotContain("SELECTING", output.ToString());
+        Run("call mouseBrush clearBrush", "frames 1");
 
         Run("call Roma ShowName", "frames 1");
         Assert.False(Obj("city(Clone)/Background").activeSelf);
@@ -281,6 +288,8 @@ public class JobTests : GameTest
     public void Job17_InspectSelectAndRandomNation()
     {
         Start();
+        Run("call TilemapManager RandomNationButton");
+        Assert.False(Obj("inspectorObject").activeSelf);
         int rome = Found("Rome", 10, 10);
         Click(10, 10);
         Assert.True(Obj("inspectorObject").activeSelf);
@@ -292,6 +301,20 @@ public class JobTests : GameTest
         Run("call TilemapManager RandomNationButton");
         Assert.Equal(rome, Brush.pickedNation);
         Assert.Equal(new Vector3(10, 10, -10), Obj("Main Camera").transform.position);
+
+        // The traits shown are those of the leader shown: the one at the tile's leaderIndex.
+        int carthage = Found("Carthage", 40, 40);
+        (TileMan.leaderTraits[rome], TileMan.terrainTraits[rome]) = ("Uniter", "Flatlander");
+        (TileMan.leaderTraits[carthage], TileMan.terrainTraits[carthage]) = ("Peaceful", "Mountaineer");
+        foreach (TileData tile in TileMan.tileDataDict.Values.Where(t => t.kingdomIndex > 0))
+        {
+            (tile.kingdomIndex, tile.leaderIndex) = (rome, carthage);
+        }
+        Click(0, 0); // cell (10, 10), with the camera centred there
+        Assert.Equal("Leader: " + TileMan.leaderNames[carthage], Get<TMP_Text>("inspectorLeader").text);
+        Assert.Equal("Traits: Peaceful, Mountaineer", Get<TMP_Text>("traitText").text);
+        Run("call mouseBrush closeInspector", "call TilemapManager RandomNationButton");
+        Assert.Equal("Traits: Peaceful, Mountaineer", Get<TMP_Text>("traitText").text);
     }
 
     [Fact]
@@ -321,6 +344,31 @@ public class JobTests : GameTest
         Assert.Equal("Mithras", TileMan.faithNames[sol]);
         Assert.Equal("Latium", TileMan.originNames[Tile(10, 10).originIndex]);
         Assert.Equal("Origin: Latium", Get<TMP_Text>("originName").text);
+
+        // Rome paints after Carthage was inspected, so the tile carries Carthage's leader: the
+        // leader shown and renamed is Carthage's.
+        int carthage = Found("Carthage", 40, 40);
+        Run("call TilemapManager politicalMode");
+        Select(10, 10);
+        Click(40, 40);
+        Deck("Large Expand");
+        Run("call drawCard Draw", "call mouseBrush smallBrush");
+        Click(20, 10);
+        Run("call mouseBrush clearBrush", "frames 1");
+        Click(20, 10);
+        Run("call mouseBrush editLeaderButton");
+        Type("startLeadering", "editLeaderInput", "Hanno");
+        Assert.Equal("Hanno", TileMan.leaderNames[carthage]);
+        Assert.Equal("Caesar", TileMan.leaderNames[rome]);
+
+        // The origin renamed is the one inspected in Origin Mode, not the last one seen before.
+        Click(10, 10);
+        Run("call TilemapManager originMode");
+        Click(40, 40);
+        Run("call mouseBrush editOriginNameButton");
+        Type("startReOrigining", "editOriginInput", "Punic");
+        Assert.Equal("Punic", TileMan.originNames[Tile(40, 40).originIndex]);
+        Assert.Equal("Latium", TileMan.originNames[Tile(10, 10).originIndex]);
     }
 
     [Fact]
@@ -377,6 +425,8 @@ public class JobTests : GameTest
         Run("key Escape", "frames 1", "call escButtons Weights");
         Assert.True(Obj("weightMenu").activeSelf);
         Assert.False(Obj("exitMenu").activeSelf);
+        Run("call escButtons Back");
+        Assert.False(Obj("weightMenu").activeSelf);
         Run("call escButtons Save");
         Assert.True(Obj("saveMenu").activeSelf);
         Run("call escButtons Back", "call escButtons Load");

@@ -190,6 +190,27 @@ public class RuleTests : GameTest
         TileMan.UpdateFortressProtection(TileMan.fortLocations[0], carthage);
         Assert.True(Tile(55, 35).isProtected);
         Assert.False(Tile(70, 30).isProtected);
+
+        // Of two overlapping forts, the later one changes hands: what the first still protects
+        // stays protected when the forts are counted again.
+        Start();
+        Found("Rome", 10, 10);
+        carthage = Found("Carthage", 40, 40);
+        Castle(10, 10);
+        Castle(12, 10);
+        TileMan.SetTile(new Vector3Int(12, 10, 0), carthage, 1, carthage, 0);
+        Castle(40, 40);
+        Assert.True(Tile(8, 10).isProtected);
+        Assert.True(Tile(12, 10).isProtected);
+    }
+
+    void Castle(int x, int y)
+    {
+        Select(x, y);
+        Deck("Build Castle");
+        Run("call drawCard Draw");
+        Click(x, y);
+        Run("call TilemapManager NameCity");
     }
 
     [Fact]
