@@ -35,9 +35,8 @@ public class camMovement : MonoBehaviour
 
             if (Input.GetKeyDown(KeyCode.Equals))
             {
-                // Key zoom moves in steps of 10 and is not checked against the floor until the
-                // next frame, so one press can briefly leave the size at zero or below.
-                Camera.main.orthographicSize -= 10;
+                // Key zoom moves in steps of 10; a step below the floor of 1 is set to 2, as above.
+                Camera.main.orthographicSize = Camera.main.orthographicSize - 10 < 1f ? 2f : Camera.main.orthographicSize - 10;
             }
             if (Input.GetKeyDown(KeyCode.Minus))
             {
