@@ -855,17 +855,17 @@ public class TilemapManager : MonoBehaviour
         {
             brush.selectedNation = randSelection;
             brush.pickedNation = randSelection;
-            List<Vector3Int> tilesWithKingdomIndexEqual1 = new List<Vector3Int>();
+            List<Vector3Int> nationTiles = new List<Vector3Int>();
             foreach (var kvp in tileDataDict)
             {
                 if (kvp.Value.kingdomIndex == randSelection)
                 {
-                    tilesWithKingdomIndexEqual1.Add(kvp.Key);      // Add the corresponding Vector3Int
+                    nationTiles.Add(kvp.Key);      // Add the corresponding Vector3Int
                 }
             }
             // A random tile of the nation supplies the origin, faith and leader shown in the
             // inspector.
-            brush.tilePos = tilesWithKingdomIndexEqual1[UnityEngine.Random.Range(0, tilesWithKingdomIndexEqual1.Count)];
+            brush.tilePos = nationTiles[UnityEngine.Random.Range(0, nationTiles.Count)];
             if (tileDataDict.TryGetValue(brush.tilePos, out TileData data))
             {
                 brush.pickedNation = data.kingdomIndex;
@@ -893,7 +893,7 @@ public class TilemapManager : MonoBehaviour
             // Switches to the political view before centring, so the highlighted nation is shown
             // in its kingdom colours.
             politicalMode();
-            findCenter(tilesWithKingdomIndexEqual1);
+            findCenter(nationTiles);
             brush.inspectorObject.SetActive(true);
 
         }

@@ -615,8 +615,8 @@ public class mouseBrush : MonoBehaviour
                                     {
                                         originInspectColor[i].color = inspect;
                                     }
-                                    int areaFaith = tileMan.GetOriginTiles(tileData.originIndex);
-                                    originArea.text = "Land Area: " + areaFaith.ToString();
+                                    int areaOrigin = tileMan.GetOriginTiles(tileData.originIndex);
+                                    originArea.text = "Land Area: " + areaOrigin.ToString();
                                     originName.text = "Origin: " + tileMan.originNames[tileData.originIndex];
                             }
                                 else
