@@ -687,7 +687,7 @@ public class TilemapManager : MonoBehaviour
 
         GameObject textBackground = cityInstance.transform.Find("Background").gameObject;
         GameObject nameTag = textBackground.transform.Find("NameTag").gameObject;
-        newName = nameTag.gameObject.GetComponent<TMPro.TextMeshProUGUI>();
+        newName = nameTag.GetComponent<TMPro.TextMeshProUGUI>();
 
         foreach (var fort in fortLocations)
         {

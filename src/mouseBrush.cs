@@ -109,8 +109,6 @@ public class mouseBrush : MonoBehaviour
         // Fill ratio; maxPower is kept at least as large as colorPower below, so this stays within
         // 0..1 once power is positive.
         colorBar.fillAmount = colorPower / maxPower;
-        mousePos = Input.mousePosition;
-        // This overwrites the value from the line above with a world-space position.
         mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         Vector3 cursorPos = Input.mousePosition;
         // Offsets the cursor graphic 15 pixels up and right of the pointer so it doesn't hide the
@@ -892,8 +890,7 @@ public class mouseBrush : MonoBehaviour
             if (Input.GetMouseButton(0) && !card.nextTurn)
             {
                 
-                Vector3Int centerPosition = tilemap.WorldToCell(cam.ScreenToWorldPoint(Input.mousePosition));
-                    Vector3Int tilePosition = new Vector3Int(centerPosition.x, centerPosition.y, centerPosition.z);
+                Vector3Int tilePosition = tilemap.WorldToCell(cam.ScreenToWorldPoint(Input.mousePosition));
                     TileData tileData;
 
 
