@@ -191,9 +191,9 @@ public static class SceneBuilders
     }
 
     /// <summary>
-    /// Fills the serialized fields that a scene file would set and no job reads, as Unity's loader
-    /// would: lists and arrays empty, strings empty, references to a fresh child object named after
-    /// the field.
+    /// Fills the serialized fields that a scene file would set and the builder left empty, as Unity's
+    /// loader would: lists and arrays empty, strings empty, references to a fresh child object named
+    /// after the field.
     /// </summary>
     static void Fill(Component script)
     {

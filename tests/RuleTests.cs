@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on: costs, turn ends, draws, protection, saves, names.</summary>
+/// <summary>The rules that play rests on: costs, turn ends, draws, protection, saves, names.</summary>
 public class RuleTests : GameTest
 {
     /// <summary>Rome expands with a one-cell brush and plenty of power.</summary>

@@ -6,11 +6,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One short test a job, numbered as in the design's list of jobs.</summary>
-public class JobTests : GameTest
+/// <summary>One short test of each thing the player can do, in the order of play.</summary>
+public class GameplayTests : GameTest
 {
     [Fact]
-    public void Job01_MenuNavigationAndCursor()
+    public void MenuNavigationAndCursor()
     {
         Start("Main Menu");
         Run("call menuButtons newGame");
@@ -27,7 +27,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_EachNewGameButtonLoadsItsMap()
+    public void EachNewGameButtonLoadsItsMap()
     {
         string[] buttons = { "loadMedi", "loadBrit", "loadCar", "loadAsia", "loadMidE", "loadCE", "loadAP" };
         for (int i = 0; i < buttons.Length; i++)
@@ -40,7 +40,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_LinksOpenTheirAddresses()
+    public void LinksOpenTheirAddresses()
     {
         Start("Main Menu");
         Run("call menuButtons openYT", "call menuButtons openBsky", "call menuButtons openDiscord", "call menuButtons openSteam", "call menuButtons openWiki");
@@ -50,7 +50,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_QuitFromMenuAndPauseMenu()
+    public void QuitFromMenuAndPauseMenu()
     {
         Start("Main Menu");
         Run("call menuButtons Exit");
@@ -62,7 +62,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_SavedGamesAreListedLoadedAndDeleted()
+    public void SavedGamesAreListedLoadedAndDeleted()
     {
         Start();
         Found("Rome", 10, 10);
@@ -85,7 +85,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_SlidersBuildTheDeckAndThePower()
+    public void SlidersBuildTheDeckAndThePower()
     {
         Start();
         Run("set leSlider 9", "set drawSlider 3000", "set baronSlider 1", "call cardWeights confirmWeights");
@@ -102,7 +102,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_DrawShowsTheCardAndCountsTurns()
+    public void DrawShowsTheCardAndCountsTurns()
     {
         Start();
         Deck("Large Expand");
@@ -117,7 +117,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_ExpandPaintsForPower()
+    public void ExpandPaintsForPower()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -133,7 +133,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_SplitTakesTilesOfTheSplitNation()
+    public void SplitTakesTilesOfTheSplitNation()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -154,7 +154,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_NewNationIsNamedThenPainted()
+    public void NewNationIsNamedThenPainted()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -168,7 +168,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_NewLeaderIsGivenAtOnce()
+    public void NewLeaderIsGivenAtOnce()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -182,7 +182,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_UnionJoinsTheInspectedNationToTheSelected()
+    public void UnionJoinsTheInspectedNationToTheSelected()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -201,7 +201,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_CastleIsBuiltNamedShownAndRenamed()
+    public void CastleIsBuiltNamedShownAndRenamed()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -231,7 +231,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_FoundReligionIsAdoptedBySelectedNation()
+    public void FoundReligionIsAdoptedBySelectedNation()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -248,7 +248,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_AdoptReligionOfAnInspectedTile()
+    public void AdoptReligionOfAnInspectedTile()
     {
         Start();
         Found("Rome", 10, 10);
@@ -267,7 +267,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_MapModesRepaintTheMap()
+    public void MapModesRepaintTheMap()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -285,7 +285,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_InspectSelectAndRandomNation()
+    public void InspectSelectAndRandomNation()
     {
         Start();
         Run("call TilemapManager RandomNationButton");
@@ -318,7 +318,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_RenameNationLeaderFaithAndOrigin()
+    public void RenameNationLeaderFaithAndOrigin()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -372,7 +372,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_RecolourThroughTheColourPickers()
+    public void RecolourThroughTheColourPickers()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -397,7 +397,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_BrushSizeKeysAndClearBrush()
+    public void BrushSizeKeysAndClearBrush()
     {
         Start();
         Run("key Alpha3", "frames 1");
@@ -416,7 +416,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job21_PauseMenu()
+    public void PauseMenu()
     {
         Start();
         Assert.True(Obj("exitObject").activeSelf);
@@ -440,7 +440,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job22_SaveGameOnEnter()
+    public void SaveGameOnEnter()
     {
         Start();
         Found("Rome", 10, 10);
@@ -454,7 +454,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job23_LoadGameFromThePauseMenu()
+    public void LoadGameFromThePauseMenu()
     {
         Start();
         int rome = Found("Rome", 10, 10);
@@ -470,7 +470,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job24_CameraMovesUnlessTyping()
+    public void CameraMovesUnlessTyping()
     {
         Start();
         Transform cam = Obj("Main Camera").transform;
@@ -487,7 +487,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job25_MapMakerPaintsTerrain()
+    public void MapMakerPaintsTerrain()
     {
         Start("Map Maker");
         Run("call mapMaker mountainsButton", "set brushSlider 1");
